@@ -123,7 +123,7 @@ namespace MelsaVo
 
 
                     ExtraSound = Sounds[i];
-                    extraSound.Source.volume = Sounds[i].Volume * (ProfilesController.Instance.CurrentProfile != null ? ProfilesController.Instance.CurrentProfile.ProfileData.SoundVolumeValue : 0.5f);
+                    extraSound.Source.volume = Sounds[i].Volume * (ProfilesController.Instance.CurrentProfile != null && ProfilesController.Instance.CurrentProfile.ProfileData.Name != string.Empty ? ProfilesController.Instance.CurrentProfile.ProfileData.SoundVolumeValue : 0.5f);
                     extraSound.Source.Play();
                 }
             }

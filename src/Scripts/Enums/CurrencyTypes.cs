@@ -1,0 +1,7 @@
+namespace MelsaVo
+{
+    public enum CurrencyTypes
+    {
+        Coins
+    }
+}

@@ -1,0 +1,13 @@
+namespace MelsaVo
+{
+    public enum DelegatesTypes
+    {
+        Void,
+        Bool,
+        Int,
+        String,
+        Float,
+        Double,
+        Object
+    }
+}
