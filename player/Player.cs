@@ -37,12 +37,8 @@ namespace MelsaVo
             string command = words[0], name = words.Length > 1 ? words[1] : "", rest = words.Length > 2 ? words[2] : "";
             try
             {
-                if (command == "show")
-                {
-                    Show(name);
-                    return;
-                }
-                if (command == "wait") Engine.Wait(float.Parse(name, CultureInfo.InvariantCulture));
+                if (command == "show") Show(name);
+                else if (command == "wait") Engine.Wait(float.Parse(name, CultureInfo.InvariantCulture));
                 else if (command == "key") Engine.PressKey(Enum.Parse<KeyCode>(name));
                 else if (actions.Contains(command)) Act(command, name, rest);
                 else if (command != "") Console.WriteLine("Unknown command: " + command);
