@@ -76,6 +76,7 @@ namespace UnityEngine
 
         public void Pause()
         {
+            if (!isPlaying) return;
             remaining = end - Engine.Time;
             playing = false;
         }
@@ -159,14 +160,8 @@ namespace UnityEngine
 
         internal AsyncOperation(string scene) => this.scene = scene;
 
-        public bool isDone { get; private set; }
-
         public event Action<AsyncOperation> completed;
 
-        internal void Complete()
-        {
-            isDone = true;
-            completed?.Invoke(this);
-        }
+        internal void Complete() => completed?.Invoke(this);
     }
 }
