@@ -493,7 +493,7 @@ namespace MelsaVo
             {
                 if (this.ProfileData.DailyBonusDatas[i].Id == id && !this.ProfileData.DailyBonusDatas[i].IsAchieved)
                 {
-                    if (this.ProfileData.DailyBonusDatas[i].TimeToAvailability.DayOfYear <= DateTime.Now.DayOfYear &&
+                    if (this.ProfileData.DailyBonusDatas[i].TimeToAvailability.Date <= DateTime.Now.Date &&
                         this.ProfileData.DailyBonusDatas[i].TimeToAvailability < DateTime.Now)
                     {
                         this.ProfileData.DailyBonusDatas[i].IsAchieved = true;

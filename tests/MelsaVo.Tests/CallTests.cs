@@ -26,7 +26,7 @@ namespace MelsaVo.Tests
         {
             Profile profile = NewProfile();
             int taken = 0;
-            profile.SetDailyBonusData(1, false, DateTime.Now.AddMinutes(-1), new DateTime());
+            profile.SetDailyBonusData(1, false, new DateTime(DateTime.Now.Year - 1, 12, 31), new DateTime());
             profile.AchieveDailyBonus(1, () => taken++);
             DailyBonusData first = profile.GetDailyBonusData(1);
             Assert.True(first.IsAchieved);

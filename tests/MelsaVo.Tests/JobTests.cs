@@ -108,6 +108,16 @@ namespace MelsaVo.Tests
             Assert.Equal("Bob", Current.ProfileData.Name);
             Assert.False(Shown("Profile2"));
             Assert.DoesNotContain("Ann", File.ReadAllText(Saved("ProfilesData")));
+
+            Current.AddCurrency(CurrencyTypes.Coins, 70);
+            ProfilesController.Instance.CreateProfile("Cy");
+            Run("click AddProfile", "type ProfileNameInput Ann", "click CreateProfileAdd");
+            Player.Start();
+            Run("wait 5");
+            ProfilesController.Instance.DeleteProfile("Cy");
+            Assert.Equal("Ann", Current.ProfileData.Name);
+            Run("click Profiles", "click DeleteProfile", "click DeleteProfileYes");
+            Assert.Equal(70, Coins);
         }
 
         [Fact]

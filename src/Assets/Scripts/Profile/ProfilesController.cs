@@ -329,6 +329,9 @@ namespace MelsaVo
                 {
 					ProfilesData.CurrentProfileName = Profiles[0].ProfileData.Name;
 					CurrentProfile = Profiles[0];
+
+					LoadProfileData(CurrentProfile);
+					LoadLevelData(CurrentProfile);
 				}
 
 				ResetProfilesButtonsState();
@@ -350,10 +353,13 @@ namespace MelsaVo
 				File.Delete(Application.persistentDataPath + "/" + profile.ProfileData.Name + " ProfileData");
 				File.Delete(Application.persistentDataPath + "/" + profile.ProfileData.Name + " LevelsData");
 
-				if (ProfilesData.ProfilesNames.Count > 0)
+				if (ProfilesData.ProfilesNames.Count > 0 && profile == CurrentProfile)
                 {
 					ProfilesData.CurrentProfileName = Profiles[0].ProfileData.Name;
 					CurrentProfile = Profiles[0];
+
+					LoadProfileData(CurrentProfile);
+					LoadLevelData(CurrentProfile);
 				}
 
 				ResetProfilesButtonsState();
